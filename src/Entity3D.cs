@@ -119,10 +119,14 @@ namespace Avatar_Sniper
 
         #region updates/Draw
         /// <summary>
-        /// One movement step: moves by Velocity, then answers each box it now overlaps.
+        /// One movement step: moves by Velocity, then answers each box it now overlaps. An entity
+        /// standing still answers none, so a caged pedestrian stays where the cage falls on it.
         /// </summary>
         public virtual void customUpdate(GameTime gameTime)
         {
+            if (velocity == Vector3.Zero)
+                return;
+
             position += velocity;
 
             // A copy of the list, since a collision response can add a cage to it.

@@ -242,9 +242,6 @@ namespace Avatar_Sniper
                 {
                     Vector2 vel = new Vector2(Velocity.X, Velocity.Z);
 
-                    //position
-                    Move(new Vector3(vel.X, 0, -vel.Y));
-
                     //rotation
                     rotationY = (float)Math.Atan2(vel.X, vel.Y);
                 }

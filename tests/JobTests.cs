@@ -311,5 +311,78 @@ namespace Avatar_Sniper.Tests
             Assert.Contains("sprite Sprites\\MENU1 0,0", run.LastDraws);
             Assert.Contains("sprite Common/fade 0,0 0,0,0,0", run.LastDraws);
         }
+
+        [Fact]
+        public void Start_OnAnyPad_MakesThatPadTheControllingOne()
+        {
+            GameRun run = GameRun.Play(GameRun.NewDirectory(), "p3:Start", "*40", "Down");
+            Assert.Contains("sprite Sprites\\MENU1 0,0", run.LastDraws);
+
+            run = GameRun.Play(GameRun.NewDirectory(), "p3:Start", "*40", "p3:Down");
+            Assert.Contains("sprite Sprites\\MENU2 0,0", run.LastDraws);
+        }
+
+        [Fact]
+        public void Aim_StopsAtEachOfTheLevelsLimits()
+        {
+            GameRun.Play(GameRun.NewDirectory(), Aim);
+        }
+
+        static IEnumerable<string> Aim(GameRun run)
+        {
+            foreach (string line in run.ToCountdown())
+                yield return line;
+            string[] sticks = new string[] { "RightStick=1,0", "RightStick=-1,0", "RightStick=0,1", "RightStick=0,-1" };
+            int[] axes = new int[] { 0, 0, 1, 1 };
+            float[] shifts = new float[] { -300, 600, 250, -400 };
+            for (int i = 0; i < 4; i++)
+            {
+                float start = run.Avatars()[run.TargetId()][axes[i]];
+                yield return sticks[i] + " *150";
+                float limit = run.Avatars()[run.TargetId()][axes[i]];
+                Assert.True(shifts[i] < 0 ? limit - start < shifts[i] : limit - start > shifts[i]);
+                yield return sticks[i] + " *30";
+                Assert.InRange(run.Avatars()[run.TargetId()][axes[i]] - limit, -40, 40);
+            }
+        }
+
+        [Fact]
+        public void Dart_ASecondPullFiresNothing()
+        {
+            GameRun.Play(GameRun.NewDirectory(), SecondPull);
+        }
+
+        static IEnumerable<string> SecondPull(GameRun run)
+        {
+            foreach (string line in run.ToCountdown())
+                yield return line;
+            yield return "RightStick=0,1 *60";
+            yield return "RightTrigger";
+            Assert.Contains("sound gunshot", run.Screen);
+            yield return "*60";
+            yield return "RightTrigger";
+            Assert.DoesNotContain("sound gunshot", run.Screen);
+            Assert.DoesNotContain("model Player/dart", run.LastDraws);
+        }
+
+        [Fact]
+        public void Countdown_TurnsRedUnder10Seconds_AndRunningOutEndsTheGame()
+        {
+            GameRun.Play(GameRun.NewDirectory(), Countdown);
+        }
+
+        static IEnumerable<string> Countdown(GameRun run)
+        {
+            foreach (string line in run.ToCountdown())
+                yield return line;
+            yield return "*1244";
+            Assert.Contains("text \"00:10:016\" 190,", run.LastDraws);
+            Assert.DoesNotContain("255,128,128,255", run.LastDraws);
+            yield return "*2";
+            Assert.Contains("text \"00:09:984\" 190,", run.LastDraws);
+            Assert.Contains("255,128,128,255", run.LastDraws);
+            yield return "*660";
+            Assert.Contains("sprite Sprites\\afailbg3 0,0", run.LastDraws);
+        }
     }
 }
