@@ -172,8 +172,8 @@ namespace Avatar_Sniper.Tests
                         Assert.True(Math.Abs(step.X) < 0.01f || Math.Abs(step.Z) < 0.01f || Math.Abs(Math.Abs(step.X) - Math.Abs(step.Z)) < 0.01f);
                     }
                 }
-                Assert.InRange(pedestrian.MinX, area.MinX - 2, area.MaxX + 2);
-                Assert.InRange(pedestrian.MinZ, area.MinZ - 2, area.MaxZ + 2);
+                Assert.InRange(pedestrian.Position.X, area.MinX - 1, area.MaxX + 1);
+                Assert.InRange(pedestrian.Position.Z, area.MinZ - 1, area.MaxZ + 1);
             }
             Assert.InRange(longestRest, 60, 66);
             Assert.True(walkFrames > 500);
