@@ -15,8 +15,6 @@ namespace Avatar_Sniper
         /// </summary>
         const float FOLLOW_DISTANCE = 40;
 
-        Game1 game;
-
         Vector3 position = Vector3.Zero;
         Matrix viewMatrix;
         Matrix projectionMatrix;
@@ -32,7 +30,6 @@ namespace Avatar_Sniper
 
         public FPSCamera(float fieldOfView, int width, int height, float nearPlane, float farPlane, Game1 game)
         {
-            this.game = game;
             projectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(fieldOfView), (float)width / height, nearPlane, farPlane);
             customUpdate();
         }

@@ -53,14 +53,12 @@ namespace CustomAvatarAnimation
     {
         const int BONE_COUNT = 71;
 
-        string name;
         TimeSpan length;
         List<Keyframe> keyframes;
         TimeSpan currentPosition = TimeSpan.Zero;
 
         public CustomAvatarAnimationPlayer(string name, TimeSpan length, List<Keyframe> keyframes)
         {
-            this.name = name;
             this.length = length;
             this.keyframes = keyframes;
         }
