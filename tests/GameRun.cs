@@ -150,9 +150,11 @@ namespace Avatar_Sniper.Tests
         }
 
         /// <summary>
-        /// Lines that turn the aim onto the target, then fire once no other avatar stands in the
-        /// line of fire. The dart flies from the screen's centre, and the aim point sits a little
-        /// above the feet that an avatar is printed at.
+        /// Lines that turn the aim onto the target, then fire once no other avatar can meet the
+        /// dart first: none printed within 13 px across and from 5 px above to 36 px below the
+        /// target's feet (nearer ones whose heads reach the line of fire, and farther ones within
+        /// one 20-unit step of the target). The dart flies from the screen's centre, and the aim
+        /// point sits a little above the feet that an avatar is printed at.
         /// </summary>
         public IEnumerable<string> AimAndFire()
         {
@@ -165,7 +167,7 @@ namespace Avatar_Sniper.Tests
         public IEnumerable<string> AimAndFire(string aimAt)
         {
             const float PIXELS_A_FRAME = 7.7f;
-            for (int i = 0; i < 1500; i++)
+            for (int i = 0; i < 1750; i++)
             {
                 Dictionary<string, float[]> avatars = Avatars();
                 string id = aimAt == null ? TargetId() : aimAt;
@@ -176,8 +178,12 @@ namespace Avatar_Sniper.Tests
                 float dy = avatars[id][1] - 18 - 360;
                 bool clear = true;
                 foreach (KeyValuePair<string, float[]> avatar in avatars)
-                    if (avatar.Key != id && Math.Abs(avatar.Value[0] - 640) < 16 && avatar.Value[1] >= 350 && avatar.Value[1] <= 470)
+                {
+                    float across = Math.Abs(avatar.Value[0] - avatars[id][0]);
+                    float lower = avatar.Value[1] - avatars[id][1];
+                    if (avatar.Key != id && across < 13 && lower > -5 && lower < 36)
                         clear = false;
+                }
 
                 if (Math.Abs(dx) <= 1.5f && Math.Abs(dy) <= 2f && clear)
                 {
