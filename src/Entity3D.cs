@@ -67,7 +67,6 @@ namespace Avatar_Sniper
         public Vector3 Dimensions
         {
             get { return dimensions; }
-            set { dimensions = value; }
         }
 
         public Model Model

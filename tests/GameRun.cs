@@ -158,19 +158,11 @@ namespace Avatar_Sniper.Tests
         /// </summary>
         public IEnumerable<string> AimAndFire()
         {
-            return AimAndFire(null);
-        }
-
-        /// <summary>
-        /// The same at the avatar with the given ID; null for the target.
-        /// </summary>
-        public IEnumerable<string> AimAndFire(string aimAt)
-        {
             const float PIXELS_A_FRAME = 7.7f;
             for (int i = 0; i < 1750; i++)
             {
                 Dictionary<string, float[]> avatars = Avatars();
-                string id = aimAt == null ? TargetId() : aimAt;
+                string id = TargetId();
                 if (id == null || !avatars.ContainsKey(id))
                     yield break;
 
@@ -217,6 +209,23 @@ namespace Avatar_Sniper.Tests
             foreach (string line in AimAndFire())
                 yield return line;
             yield return "*300";
+        }
+
+        /// <summary>
+        /// Hits the target of each of count levels, from the first one's countdown running, going on
+        /// to the next level between them; ends on the last one's post-game screen.
+        /// </summary>
+        public IEnumerable<string> HitLevels(int count)
+        {
+            for (int level = 1; level <= count; level++)
+            {
+                foreach (string line in HitTarget())
+                    yield return line;
+                Assert.Contains("sprite Sprites\\newneutralized 0,0", LastDraws);
+                if (level < count)
+                    foreach (string line in NextCountdown())
+                        yield return line;
+            }
         }
 
         /// <summary>

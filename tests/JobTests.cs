@@ -214,15 +214,8 @@ namespace Avatar_Sniper.Tests
         {
             foreach (string line in run.ToCountdown())
                 yield return line;
-            for (int level = 1; level <= 3; level++)
-            {
-                foreach (string line in run.HitTarget())
-                    yield return line;
-                Assert.Contains("sprite Sprites\\newneutralized 0,0", run.LastDraws);
-                if (level < 3)
-                    foreach (string line in run.NextCountdown())
-                        yield return line;
-            }
+            foreach (string line in run.HitLevels(3))
+                yield return line;
             yield return "Start";
             Assert.Contains("sound whatittakes", run.Screen);
             Assert.DoesNotContain("sound sending", run.Screen);
@@ -254,15 +247,8 @@ namespace Avatar_Sniper.Tests
             run.EndTrial();
             foreach (string line in run.ToCountdown())
                 yield return line;
-            for (int level = 1; level <= 20; level++)
-            {
-                foreach (string line in run.HitTarget())
-                    yield return line;
-                Assert.Contains("sprite Sprites\\newneutralized 0,0", run.LastDraws);
-                if (level < 20)
-                    foreach (string line in run.NextCountdown())
-                        yield return line;
-            }
+            foreach (string line in run.HitLevels(20))
+                yield return line;
             yield return "Start";
             yield return "*40";
             Assert.Contains("sprite Sprites\\win 0,0", run.LastDraws);
