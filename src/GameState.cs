@@ -138,6 +138,8 @@ namespace Avatar_Sniper
                 {
                     CountDownTimer = 0;
                     game.ChangeGameState(GameState_GameOver.GetInstance(game));
+                    game.OrganizeHighScores();
+                    game.playSound("fail");
                 }
             }
 
@@ -156,7 +158,7 @@ namespace Avatar_Sniper
                     if (pdaY < 720)
                     {
                         pdaY += 16;
-                        if (pdaY >= 720) pdaY = 670;
+                        if (pdaY >= 720) pdaY = 720;
                     }
                 }
 

@@ -92,6 +92,7 @@ namespace Avatar_Sniper
                             game.ChangeGameState(GameState_Playing.GetInstance(game));
                             // Resets everything so the next visit to this state builds a new level
                             // and target.
+                            TargetAvatarModel.Dispose();
                             TargetAvatarModel = null;
                             TargetDescription = null;
                             populatedLevel = false;

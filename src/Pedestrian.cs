@@ -110,14 +110,13 @@ namespace Avatar_Sniper
 
             if (spawnArea == null)
             {
-                // With no spawn area, the limits are a 100 unit square around the old position.
-                // The teleport below moves the pedestrian away from that square.
+                // With no spawn area, the limits are a 100 unit square around the teleport point.
+                Teleport(new Vector3(0, Dimensions.Y / 2, -750));
+
                 XLimit_Max = (int)Position.X + 50;
                 XLimit_Min = (int)Position.X - 50;
                 ZLimit_Max = (int)Position.Z + 50;
                 ZLimit_Min = (int)Position.Z - 50;
-
-                Teleport(new Vector3(0, Dimensions.Y / 2, -750));
             }
             else
             {
@@ -256,7 +255,7 @@ namespace Avatar_Sniper
 
             if (dead)
             {
-                usingCustomAnims = false;
+                usingCustomAnims = true;
             }
             else if (Velocity == Vector3.Zero)
             {
@@ -297,6 +296,7 @@ namespace Avatar_Sniper
         public void Die()
         {
             dead = true;
+            CurrentAnimation = AnimationType.Faint;
         }
 
 

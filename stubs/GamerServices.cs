@@ -129,5 +129,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             GraphicsDevice.Current.Add("avatar " + id + " " + GraphicsDevice.ScreenPoint(World, View, Projection));
         }
+
+        public void Dispose() { }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -354,7 +355,11 @@ namespace Avatar_Sniper.Tests
         [Fact]
         public void Countdown_TurnsRedUnder10Seconds_AndRunningOutEndsTheGame()
         {
-            GameRun.Play(GameRun.NewDirectory(), Countdown);
+            string dir = GameRun.NewDirectory();
+            GameRun run = GameRun.Play(dir, Countdown);
+
+            Assert.Contains("sound fail", run.Output);
+            Assert.True(File.Exists(Path.Combine(dir, "highscores.xml")));
         }
 
         static IEnumerable<string> Countdown(GameRun run)

@@ -183,6 +183,7 @@ namespace Avatar_Sniper.Tests
             for (int i = 0; i < 200; i++)
                 pedestrian.customUpdate(FRAME);
             Assert.Equal(dead, pedestrian.Position);
+            Assert.Equal(AnimationType.Faint, pedestrian.CurrentAnimation);
         }
 
         [Fact]
@@ -262,7 +263,7 @@ namespace Avatar_Sniper.Tests
         }
 
         [Fact]
-        public void Playing_SuccessTimerComesFirst_FailTimerRecordsTheScore_AndTheShotStopsTheCountdown()
+        public void Playing_SuccessTimerComesFirst_FailTimerRecordsTheScore_TheShotStopsTheCountdown_AndThePdaStaysDown()
         {
             GameState_Playing playing = GameState_Playing.GetInstance(game);
             playing.successTimer = 10;
@@ -284,6 +285,12 @@ namespace Avatar_Sniper.Tests
             Game1.Player.FiredShot = false;
             playing.customUpdate(FRAME);
             Assert.Equal(4984, playing.CountDownTimer);
+
+            playing.CountDownTimer = -100;
+            playing.pdaY = 700;
+            playing.customUpdate(FRAME);
+            playing.customUpdate(FRAME);
+            Assert.Equal(720, playing.pdaY);
         }
 
         [Fact]
