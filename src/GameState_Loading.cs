@@ -35,13 +35,13 @@ namespace Avatar_Sniper
         private AvatarAnimation AvatarAnimation;
         public Level Level;
 
-        Texture2D roflamo;
+        Texture2D bg;
         #endregion
 
         #region Constructors
         private GameState_Loading(Game1 game) : base(game)
         {
-            roflamo = game.Content.Load<Texture2D>("Sprites/loading");
+            bg = game.Content.Load<Texture2D>("Sprites/loading");
 
         }
         #endregion
@@ -111,7 +111,7 @@ namespace Avatar_Sniper
         public override void customDraw(SpriteBatch spriteBatch)
         {
             game.GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Draw(roflamo, Vector2.Zero, Color.White);
+            spriteBatch.Draw(bg, Vector2.Zero, Color.White);
 
         }
 
