@@ -125,8 +125,8 @@ namespace Avatar_Sniper
         void killBullet(bool success)
         {
             // Starts the two-second success or fail timer in the playing state.
-            if (success) { GameState_Playing.GetInstance(game).successTimer = 2000; }
-            else { GameState_Playing.GetInstance(game).failTimer = 2000; }
+            if (success) { GameState_Playing.GetInstance(game).successTimer = GameState_Playing.POSTGAME_TIME; }
+            else { GameState_Playing.GetInstance(game).failTimer = GameState_Playing.POSTGAME_TIME; }
 
             this.Alive = false;
         }

@@ -99,7 +99,7 @@ namespace Avatar_Sniper
 
             // A random start between -1000 and WALK_TIME staggers the crowd, so pedestrians do not
             // all start walking together.
-            updateTimer = Game1.RandomNumber.Next(-1000, WALK_TIME);
+            updateTimer = Game1.RandomNumber.Next(-REST_TIME, WALK_TIME);
         }
 
 
@@ -175,7 +175,7 @@ namespace Avatar_Sniper
                 {
                     // The timer cycles from -1000 to WALK_TIME. A value of 0 or below means
                     // resting, so each rest lasts about 1000 ms.
-                    updateTimer = -1000;
+                    updateTimer = -REST_TIME;
                 }
 
                 if (updateTimer > 0)
