@@ -104,9 +104,7 @@ namespace Avatar_Sniper
             {
                 if (entity is T && !entity.Alive)
                 {
-                    T temp = (T)entity;
-
-                    return temp;
+                    return (T)entity;
                 }
             }
             return null;

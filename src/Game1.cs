@@ -39,7 +39,6 @@ namespace Avatar_Sniper
         AudioEngine engine;
         public SoundBank soundBank;
         WaveBank waveBank;
-        Cue tempCue;
         Cue currentMusic;
 
         public int Score = 0;
@@ -456,7 +455,7 @@ namespace Avatar_Sniper
                 // currentMusic is not left null by this setter.
                 if (value == null)
                 {
-                    Cue oldCue = (currentMusic != null) ? currentMusic : null;
+                    Cue oldCue = currentMusic;
                     currentMusic = soundBank.GetCue("Silence");
                     currentMusic.Play();
                     // The new cue starts before the previous cue is disposed.
@@ -464,7 +463,7 @@ namespace Avatar_Sniper
                 }
                 else if (currentMusic != value)
                 {
-                    Cue oldCue = (currentMusic != null) ? currentMusic : null;
+                    Cue oldCue = currentMusic;
                     currentMusic = value;
                     currentMusic.Play();
                     if (oldCue != null) oldCue.Dispose();
@@ -483,14 +482,12 @@ namespace Avatar_Sniper
                     return;
                 else
                 {
-                    tempCue = soundBank.GetCue(trackName);
-                    CurrentMusic = tempCue;
+                    CurrentMusic = soundBank.GetCue(trackName);
                 }
             }
             else
             {
-                tempCue = soundBank.GetCue("Silence");
-                CurrentMusic = tempCue;
+                CurrentMusic = soundBank.GetCue("Silence");
             }
         }
 
@@ -559,13 +556,6 @@ namespace Avatar_Sniper
                         Transforms[mesh.ParentBone.Index] * 
                         Matrix.CreateRotationY(entity3D.rotationY) *
                         Matrix.CreateTranslation(entity3D.Position));
-                    Matrix world_inverse_transposeMat = Matrix.Transpose(
-                        Matrix.Invert(
-                        Transforms[mesh.ParentBone.Index] *
-                        Matrix.CreateRotationY(0f) *
-                        Matrix.CreateTranslation(entity3D.Position)
-                    )
-                    );
                 }
                 mesh.Draw();
             }

@@ -120,8 +120,7 @@ namespace Avatar_Sniper
         {
             // The renderer is created here rather than in customLoadContent, so the half-second
             // wait passes before the load begins.
-            AvatarDescription TargetDescription2 = new AvatarDescription(TargetDescription);
-            TargetAvatarModel = new AvatarRenderer(TargetDescription2);
+            TargetAvatarModel = new AvatarRenderer(new AvatarDescription(TargetDescription));
             AvatarAnimation = new AvatarAnimation(AvatarAnimationPreset.Stand3);
             loadedModel = true;
         }

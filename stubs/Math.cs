@@ -89,8 +89,6 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(result);
         }
 
-        public static Matrix Transpose(Matrix matrix) { return FromNumerics(Matrix4x4.Transpose(matrix.ToNumerics())); }
-
         public static Matrix operator *(Matrix a, Matrix b) { return FromNumerics(a.ToNumerics() * b.ToNumerics()); }
 
         Matrix4x4 ToNumerics()
