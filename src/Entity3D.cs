@@ -171,7 +171,7 @@ namespace Avatar_Sniper
 
         public virtual void customDraw()
         {
-            game.TestDraw(model, position, rotationY, dimensions);
+            game.DrawModel(model, position, rotationY, dimensions);
         }
         #endregion
     }

@@ -32,7 +32,7 @@ namespace Avatar_Sniper
 
         public Skybox Skybox;
         public Model DartModel;
-        public Texture2D testOverlay;
+        public Texture2D Overlay;
 
         public static SaveGame saveGame;
 
@@ -120,7 +120,7 @@ namespace Avatar_Sniper
             GameFont = Content.Load<SpriteFont>("Common/Arial");
             rimEffect = Content.Load<Effect>("Common/RimLight");
             this.Skybox = new Skybox("Skyboxes/grass", Content);
-            testOverlay = Content.Load<Texture2D>("Overlay");
+            Overlay = Content.Load<Texture2D>("Overlay");
         }
 
         protected override void UnloadContent()
@@ -500,8 +500,8 @@ namespace Avatar_Sniper
             soundCue.Play();
         }
 
-        //Temp 3d Model drawing method
-        public void TestDraw(Model Model, Vector3 Position, float rotation, Vector3 dimensions)
+        //Draws a 3d model with default lighting
+        public void DrawModel(Model Model, Vector3 Position, float rotation, Vector3 dimensions)
         {
             Matrix[] transforms = new Matrix[Model.Bones.Count];
             Model.CopyAbsoluteBoneTransformsTo(transforms);

@@ -182,7 +182,7 @@ namespace Avatar_Sniper
             // The overlay, PDA and timer are hidden while the camera follows a bullet.
             if (!Game1.Camera.FollowingBullet)
             {
-                spriteBatch.Draw(game.testOverlay, Vector2.Zero, Color.White);
+                spriteBatch.Draw(game.Overlay, Vector2.Zero, Color.White);
                 spriteBatch.Draw(pdaBG, new Vector2(116, pdaY-16), Color.White);
                 if(TargetPicture != null)
                     spriteBatch.Draw(TargetPicture, new Rectangle(132, pdaY, 180, 400), new Rectangle(430, 0, 430, 640), Color.White);
